@@ -24,8 +24,8 @@ void Pass(double seconds)
     }
 }
 
-var gameManager = Scene.LoadGameManager();
-Console.WriteLine($"launch {PlayerPrefs.GetInt("OpenTime")}: points {gameManager.GameData.Points}, best score {gameManager.GameData.HighScore}");
+Scene.LoadGameManager();
+Console.WriteLine("launch " + PlayerPrefs.GetInt("OpenTime"));
 var scene = Scene.LoadGame();
 Console.WriteLine(scene.Show());
 string line;

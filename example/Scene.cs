@@ -97,6 +97,8 @@ public class Scene
     {
         var screens = new[] { Game.HomeScreen, GamePage, Game.GameOverScreen, Game.StoreCanvas, Download.DownloadDialog };
         var shown = "[" + string.Join(", ", screens.Where(s => s.activeSelf).Select(s => s.name)) + "]";
+        if (Game.HomeScreen.activeSelf)
+            shown += $" points {GameManager.gameManager.GameData.Points} | best score {GameManager.gameManager.GameData.HighScore}";
         if (GamePage.activeSelf)
             shown += $" {Game.MathText.text.Replace("\n", " ")} | score {Game.ScoreText.text} | timer {Game.TimerText.text}" + (Game.StartTimer.activeSelf ? " | start timer" : "");
         if (Game.GameOverScreen.activeSelf)

@@ -83,6 +83,7 @@ namespace GooglePlayGames
             authenticated = !Refuse;
             if (authenticated)
                 (id, userName, Email) = (SignInId, SignInName, configuration.email ? SignInEmail : "");
+            Engine.Seen.Add(authenticated ? "signed in: " + userName : "sign-in refused");
             callback(authenticated);
         }
 
