@@ -18,6 +18,8 @@ namespace GooglePlayGames
         readonly Dictionary<string, long> boards = new Dictionary<string, long>();
         readonly List<string> achievements = new List<string>();
 
+        static PlayGamesPlatform() => Reset();
+
         PlayGamesPlatform(PlayGamesClientConfiguration configuration)
         {
             user = new PlayGamesLocalUser(configuration);
@@ -64,7 +66,7 @@ namespace GooglePlayGames
     public class PlayGamesLocalUser : ILocalUser
     {
         /// <summary>Settings: who signs in, or that sign-in is refused.</summary>
-        public static string SignInId = "player-1", SignInName = "Player One", SignInEmail = "player.one@example.com";
+        public static string SignInId, SignInName, SignInEmail;
         public static bool Refuse;
         readonly PlayGamesClientConfiguration configuration;
         internal bool authenticated;
