@@ -111,16 +111,14 @@ public class GameTests
         var operators = new System.Collections.Generic.HashSet<string>();
         for (int i = 0; i < 2000; i++)
         {
-            var t = scene.Game.GetMath().Split(' ', '\n');
-            int a = int.Parse(t[0]), b = int.Parse(t[2]), c = int.Parse(t[4]);
-            var result = t[1] switch { "+" => a + b, "-" => a - b, "\u00D7" => a * b, _ => a / b };
-            if (t[1] == "\u00F7")
+            var (a, op, b, stated, result) = Player.Parse(scene.Game.GetMath());
+            if (op == "\u00F7")
                 Assert.Equal(0, a % b);
-            Assert.Contains(System.Math.Abs(c - result), c == result ? new[] { 0 } : new[] { 1, 2 });
-            run = c == result == last ? run + 1 : 1;
-            last = c == result;
+            Assert.Contains(System.Math.Abs(stated - result), stated == result ? new[] { 0 } : new[] { 1, 2 });
+            run = stated == result == last ? run + 1 : 1;
+            last = stated == result;
             Assert.InRange(run, 1, 3);
-            operators.Add(t[1]);
+            operators.Add(op);
         }
         Assert.Equal(4, operators.Count);
     }

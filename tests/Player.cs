@@ -36,12 +36,19 @@ static class Player
         Engine.Frame(0.02f);
     }
 
+    /// <summary>The question's numbers and operator, the result it states and the true result.</summary>
+    public static (int a, string op, int b, int stated, int result) Parse(string question)
+    {
+        var t = question.Split(' ', '\n');
+        int a = int.Parse(t[0]), b = int.Parse(t[2]);
+        return (a, t[1], b, int.Parse(t[4]), t[1] switch { "+" => a + b, "-" => a - b, "\u00D7" => a * b, _ => a / b });
+    }
+
     /// <summary>Whether the question's statement is true.</summary>
     public static bool Truth(string question)
     {
-        var t = question.Split(' ', '\n');
-        int a = int.Parse(t[0]), b = int.Parse(t[2]), c = int.Parse(t[4]);
-        return c == t[1] switch { "+" => a + b, "-" => a - b, "\u00D7" => a * b, _ => a / b };
+        var q = Parse(question);
+        return q.stated == q.result;
     }
 
     public static void Answer(this Scene scene, bool right) =>

@@ -82,7 +82,7 @@ namespace UnityEngine
             Advertisements.Advertisement.Ready = true;
         }
 
-        static void Call(MonoBehaviour target, string method) =>
+        internal static void Call(object target, string method) =>
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, null);
     }
 
@@ -115,7 +115,7 @@ namespace UnityEngine
         {
             var component = new T { gameObject = this };
             components.Add(component);
-            component.GetType().GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, null);
+            Engine.Call(component, "Awake");
             return component;
         }
 
