@@ -59,7 +59,7 @@ public class AdManager : MonoBehaviour
 		{
 			bannerView = new BannerView (BannerId, AdSize.Banner, AdPosition.Top);
 		} 
-		else if (GameManager.gameManager.adData.BannerFormat == 2) 
+		else
 		{
 			bannerView = new BannerView (BannerId, AdSize.SmartBanner, AdPosition.Top);
 		}
@@ -144,6 +144,11 @@ public class AdManager : MonoBehaviour
 	public void OnInAdClosed(object sender, EventArgs args)
 	{
 		InFailCounter = 0;
+		interstitial.Destroy ();
+		interstitial = new InterstitialAd(InId);
+		interstitial.OnAdFailedToLoad += OnInAdFailed;
+		interstitial.OnAdClosed += OnInAdClosed;
+		interstitial.OnAdLeavingApplication += OnInAdClick;
 		LoadInAD ();
 	}
 

@@ -41,8 +41,9 @@ public class DownloadManager : MonoBehaviour
 	{
 		WWW www = new WWW (GameManager.gameManager.adData.AdImageLink);
 		yield return www;
-		Texture2D texture = new Texture2D(www.texture.width, www.texture.height,TextureFormat.ETC2_RGBA8, false);
+		Texture2D texture = new Texture2D(2, 2,TextureFormat.ETC2_RGBA8, false);
 		www.LoadImageIntoTexture(texture);
+		www.Dispose ();
 		Rect rec = new Rect(0, 0, texture.width, texture.height);
 		Sprite AdImageSprite = Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f), 100);
 		AdImage.sprite = AdImageSprite;

@@ -30,6 +30,7 @@ public class GameController : MonoBehaviour
     public bool isPlaying;
     private int Score;
     private int ScoreOffset;
+    private int CreditedScore; // Score already added to the points before a continue
     private float timer;
     private int PlayCount; // Increment after every Play once
     private int OperationChooserLimit;
@@ -259,6 +260,7 @@ public class GameController : MonoBehaviour
 
         Score = 0;
         ScoreOffset = 420;
+        CreditedScore = 0;
         ScoreText.text = Score.ToString();
 
         TimerText.text = Mathf.Round(GameManager.gameManager.PlayTime).ToString();
@@ -377,7 +379,8 @@ public class GameController : MonoBehaviour
             if (ScoreOffset - Score != (420)) // If a Life was in play, no set ot its start 
                 Score = 0;   // Wrong answered - Score reset
 
-            GameManager.gameManager.GameData.Points += Score;
+            GameManager.gameManager.GameData.Points += Score - CreditedScore;
+            CreditedScore = Score;
             PlayerPrefs.SetInt("Points", GameManager.gameManager.GameData.Points + 420);
 
             if (Score >= 5 && GameManager.gameManager.GameData.HighScore < 5)
@@ -547,7 +550,8 @@ public class GameController : MonoBehaviour
             if (ScoreOffset - Score != (420)) // if what a life was started with does not remmain in play
                 Score = 0;   // Wrong answered - Score reset
 
-            GameManager.gameManager.GameData.Points += Score;
+            GameManager.gameManager.GameData.Points += Score - CreditedScore;
+            CreditedScore = Score;
             PlayerPrefs.SetInt("Points", GameManager.gameManager.GameData.Points + 420);
 
             if (Score >= 5 && GameManager.gameManager.GameData.HighScore < 5)

@@ -175,6 +175,8 @@ public class GameManager : MonoBehaviour
             {
                 if (GameData.HighScore < high_score || GameData.Points < points) // Keep high score and points in check with Google BEST -  Local saved best
                 {
+                    points = Mathf.Max(GameData.Points, points);
+                    high_score = Mathf.Max(GameData.HighScore, high_score);
                     StartCoroutine(Update_Server(((PlayGamesLocalUser)Social.localUser).id, points, high_score));
                     GameData.Points = points;
                     GameData.HighScore = high_score;

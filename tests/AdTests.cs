@@ -11,6 +11,7 @@ public class AdTests
     [Theory]
     [InlineData(1, "banner shown Banner")]
     [InlineData(2, "banner shown SmartBanner")]
+    [InlineData(0, "banner shown SmartBanner")]
     public void BannerIsMadeByBannerFormat(int format, string shown)
     {
         Player.Launch().adData.BannerFormat = format;
@@ -78,6 +79,8 @@ public class AdTests
         {
             scene.Answer(true);
             Assert.Equal("3", scene.Game.ScoreText.text);
+            scene.Answer(false);
+            Assert.Equal(3, GameManager.gameManager.GameData.Points);
         }
     }
 

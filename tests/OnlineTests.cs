@@ -49,6 +49,10 @@ public class OnlineTests : IDisposable
         await new HttpClient().PostAsync(url + "/game/update.php", new FormUrlEncodedContent(form));
         SignIn(prefs);
         Assert.Equal((9, 7), (GameManager.gameManager.GameData.Points, GameManager.gameManager.GameData.HighScore));
+        (form["points"], form["high_score"]) = ("20", "1");
+        await new HttpClient().PostAsync(url + "/game/update.php", new FormUrlEncodedContent(form));
+        SignIn(prefs);
+        Assert.Equal((20, 7), (GameManager.gameManager.GameData.Points, GameManager.gameManager.GameData.HighScore));
 
         SignIn(prefs, "player-2");
         Assert.Equal((0, 0), (GameManager.gameManager.GameData.Points, GameManager.gameManager.GameData.HighScore));

@@ -1,6 +1,7 @@
 // Stand-in of the AdMob plug-in (GoogleMobileAds.Api); no ad service is reached. A requested ad loads, unless a
 // test set MobileAds.FailNext (that many requests raise OnAdFailedToLoad); Show raises what a watched ad raises;
-// BannerView.LoadAd shows the banner and Destroy removes it; a tap raises OnAdLeavingApplication.
+// BannerView.LoadAd shows the banner and Destroy removes it; a tap raises OnAdLeavingApplication. An interstitial
+// is used once: after it is shown, it loads no more.
 using System;
 using UnityEngine;
 
@@ -123,12 +124,23 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd : FullScreenAd
     {
+        bool used;
+
         public InterstitialAd(string adUnitId)
         {
         }
 
-        public void LoadAd(AdRequest request) => Load();
-        public void Show() => Watch("interstitial (AdMob)", () => { });
+        public void LoadAd(AdRequest request)
+        {
+            if (!used)
+                Load();
+        }
+
+        public void Show() => Watch("interstitial (AdMob)", () => used = true);
+
+        public void Destroy()
+        {
+        }
     }
 
     public class RewardBasedVideoAd : FullScreenAd

@@ -216,6 +216,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Round(float f) => (float)Math.Round(f);
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Debug

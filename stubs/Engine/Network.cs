@@ -15,7 +15,7 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly Task request;
         byte[] bytes = new byte[0];
@@ -40,6 +40,8 @@ namespace UnityEngine
                 error = e.Message;
             }
         }
+
+        public void Dispose() => bytes = new byte[0];
 
         public bool isDone => request.IsCompleted;
         public string error { get; private set; }
