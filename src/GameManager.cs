@@ -17,9 +17,9 @@ public class GameManager : MonoBehaviour
     public float Progress;
     public static GameManager gameManager;
 
-    string URL_CR = "http://studio.example/math_puzzle_one/create_get.php";
-    string URL_UD = "http://studio.example/math_puzzle_one/update.php";
-    string URL_AD = "http://studio.example/math_puzzle_one/get_ad_data.php";
+    string URL_CR = "https://studio.example/math_puzzle_one/create_get.php";
+    string URL_UD = "https://studio.example/math_puzzle_one/update.php";
+    string URL_AD = "https://studio.example/math_puzzle_one/get_ad_data.php";
 
     private bool AdDataLoaded;
     private bool GameDataLoaded;

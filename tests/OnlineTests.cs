@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Threading.Tasks;
+using System.Threading;
 using GooglePlayGames;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Hosting;
@@ -11,28 +9,39 @@ using Xunit;
 
 public class OnlineTests : IDisposable
 {
-    readonly WebApplication server = ScoreServer.Build("--urls", Player.FreeUrl());
-    readonly string url;
+    readonly string address = Player.FreeAddress();
+    readonly WebApplication server;
 
     public OnlineTests()
     {
+        server = ScoreServer.Build("--urls", "https://" + address);
         server.Start();
-        url = server.Urls.First();
+        WWW.Trusted = ScoreServer.Certificate;
     }
 
     public void Dispose() => server.StopAsync().Wait();
 
     Scene SignIn(string prefs, string player = "player-1")
     {
-        var scene = Player.Start(prefs, url);
+        var scene = Player.Start(prefs, address);
         PlayGamesLocalUser.SignInId = player;
         scene.Tap("signin");
         Player.Settle();
         return scene;
     }
 
+    static void ServerHas(int points, int highScore)
+    {
+        var form = new WWWForm();
+        form.AddField("id", "player-1");
+        form.AddField("points", points);
+        form.AddField("high_score", highScore);
+        var www = new WWW("https://studio.example/game/update.php", form);
+        SpinWait.SpinUntil(() => www.isDone);
+    }
+
     [Fact]
-    public async Task SignInMergesScoresWithTheServer()
+    public void SignInMergesScoresWithTheServer()
     {
         var prefs = Player.NewPrefs();
         var scene = SignIn(prefs);
@@ -45,12 +54,10 @@ public class OnlineTests : IDisposable
         SignIn(Player.NewPrefs());
         Assert.Equal((3, 3), (GameManager.gameManager.GameData.Points, GameManager.gameManager.GameData.HighScore));
 
-        var form = new Dictionary<string, string> { ["id"] = "player-1", ["points"] = "9", ["high_score"] = "7" };
-        await new HttpClient().PostAsync(url + "/game/update.php", new FormUrlEncodedContent(form));
+        ServerHas(9, 7);
         SignIn(prefs);
         Assert.Equal((9, 7), (GameManager.gameManager.GameData.Points, GameManager.gameManager.GameData.HighScore));
-        (form["points"], form["high_score"]) = ("20", "1");
-        await new HttpClient().PostAsync(url + "/game/update.php", new FormUrlEncodedContent(form));
+        ServerHas(20, 1);
         SignIn(prefs);
         Assert.Equal((20, 7), (GameManager.gameManager.GameData.Points, GameManager.gameManager.GameData.HighScore));
 
@@ -66,7 +73,7 @@ public class OnlineTests : IDisposable
     {
         var prefs = Player.NewPrefs();
         Player.Start(prefs).Lose("play", 2);
-        var scene = Player.Start(prefs, refused ? url : Player.FreeUrl());
+        var scene = Player.Start(prefs, refused ? address : Player.FreeAddress());
         PlayGamesLocalUser.Refuse = refused;
         scene.Tap("signin");
         Player.Settle();

@@ -1,4 +1,4 @@
-// Test helpers: start the game as the start does, with its own PlayerPrefs file and proxy, and play it.
+// Test helpers: start the game as the start does, with its own PlayerPrefs file and server address, and play it.
 using System;
 using System.IO;
 using System.Linq;
@@ -15,18 +15,18 @@ static class Player
 {
     public static string NewPrefs() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 
-    /// <summary>The first scene, on a new engine; requests go through the proxy, where one is given.</summary>
-    public static GameManager Launch(string prefs = null, string proxy = null)
+    /// <summary>The first scene, on a new engine; requests go to the server's address, where one is given.</summary>
+    public static GameManager Launch(string prefs = null, string server = null)
     {
         Engine.Reset();
-        HttpClient.DefaultProxy = new WebProxy(proxy);
+        WWW.Server = server;
         PlayerPrefs.FilePath = prefs ?? NewPrefs();
         return Scene.LoadGameManager();
     }
 
-    public static Scene Start(string prefs = null, string proxy = null)
+    public static Scene Start(string prefs = null, string server = null)
     {
-        Launch(prefs, proxy);
+        Launch(prefs, server);
         return Scene.LoadGame();
     }
 
@@ -74,12 +74,12 @@ static class Player
         }
     }
 
-    public static string FreeUrl()
+    public static string FreeAddress()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         var port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        return "http://127.0.0.1:" + port;
+        return "127.0.0.1:" + port;
     }
 }

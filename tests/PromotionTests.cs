@@ -13,7 +13,7 @@ public class PromotionTests
     public void NewGameImageDialogAndStoreLink(bool installed)
     {
         var png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAIAAAASFvFNAAAAEElEQVR4nGP4z8AAQQxwFgBB0gX7h/C5SAAAAABJRU5ErkJggg==");
-        var url = Player.FreeUrl();
+        var url = "http://" + Player.FreeAddress();
         using var images = WebApplication.Create(new[] { "--urls", url });
         images.MapGet("/ad.png", () => Results.Bytes(png, "image/png"));
         images.Start();

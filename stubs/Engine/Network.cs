@@ -1,8 +1,13 @@
-// Stand-in of Unity's WWW and WWWForm: real HTTP through HttpClient, which takes the standard http_proxy
-// setting (HttpClient.DefaultProxy). A coroutine that yields a WWW resumes once it is done.
+// Stand-in of Unity's WWW and WWWForm: real HTTP and HTTPS through HttpClient. The STUDIO_SERVER setting
+// ("host:port") points every connection at this machine's server stand-in, and STUDIO_CERT names the certificate
+// file that HTTPS then trusts as its root. A coroutine that yields a WWW resumes once it is done.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -17,6 +22,10 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
+        /// <summary>Settings: the address that every connection goes to (none: the URL's host), and the root that HTTPS trusts (none: the machine's).</summary>
+        public static string Server = Environment.GetEnvironmentVariable("STUDIO_SERVER");
+        public static X509Certificate2 Trusted = Environment.GetEnvironmentVariable("STUDIO_CERT") is string path && File.Exists(path) ? X509CertificateLoader.LoadCertificateFromFile(path) : null;
+
         readonly Task request;
         byte[] bytes = new byte[0];
 
@@ -29,7 +38,17 @@ namespace UnityEngine
         {
             try
             {
-                using var client = new HttpClient();
+                var handler = new SocketsHttpHandler { UseProxy = false };
+                if (Server != null)
+                    handler.ConnectCallback = async (context, token) =>
+                    {
+                        var socket = new Socket(SocketType.Stream, ProtocolType.Tcp);
+                        await socket.ConnectAsync(IPEndPoint.Parse(Server), token);
+                        return new NetworkStream(socket, true);
+                    };
+                if (Trusted != null)
+                    handler.SslOptions.CertificateChainPolicy = new X509ChainPolicy { TrustMode = X509ChainTrustMode.CustomRootTrust, CustomTrustStore = { Trusted } };
+                using var client = new HttpClient(handler);
                 using var response = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
                 bytes = await response.Content.ReadAsByteArrayAsync();
                 if (!response.IsSuccessStatusCode)
