@@ -131,7 +131,7 @@ public class GameManager : MonoBehaviour
                 Progress = 0.5f;
                 GooglePlayGames.OurUtils.PlayGamesHelperObject.RunOnGameThread(() =>
                 {
-                    StartCoroutine(CreateLoad(((PlayGamesLocalUser)Social.localUser).id, ((PlayGamesLocalUser)Social.localUser).userName, ((PlayGamesLocalUser)Social.localUser).Email));
+                    StartCoroutine(CreateLoad(Social.localUser.id, Social.localUser.userName, ((PlayGamesLocalUser)Social.localUser).Email));
                     Debug.Log("Local user's email retrieved");
                 });
             }
@@ -177,7 +177,7 @@ public class GameManager : MonoBehaviour
                 {
                     points = Mathf.Max(GameData.Points, points);
                     high_score = Mathf.Max(GameData.HighScore, high_score);
-                    StartCoroutine(Update_Server(((PlayGamesLocalUser)Social.localUser).id, points, high_score));
+                    StartCoroutine(Update_Server(Social.localUser.id, points, high_score));
                     GameData.Points = points;
                     GameData.HighScore = high_score;
                 }
@@ -235,7 +235,7 @@ public class GameManager : MonoBehaviour
 
     public void ServerUpdate()
     {
-        StartCoroutine(Update_Server(((PlayGamesLocalUser)Social.localUser).id, GameData.Points, GameData.HighScore));
+        StartCoroutine(Update_Server(Social.localUser.id, GameData.Points, GameData.HighScore));
     }
 
     IEnumerator Update_Server(string id, int points, int high_score)

@@ -270,6 +270,8 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
+        string id { get; }
+        string userName { get; }
         void Authenticate(Action<bool> callback);
     }
 
