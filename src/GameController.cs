@@ -34,7 +34,7 @@ public class GameController : MonoBehaviour
     private float timer;
     private int PlayCount; // Increment after every Play once
     private int OperationChooserLimit;
-    private int OperatorChoosenLimit;
+    private int OperandLimit;
 
     private bool InShown;
     private bool WrongAnswered;
@@ -93,9 +93,9 @@ public class GameController : MonoBehaviour
 
     public void RewardContinueButton()
     {
-        bool showAdd = AdManager.adManager.ShowRewardedVideo();
+        bool adShown = AdManager.adManager.ShowRewardedVideo();
 
-        if (!showAdd)
+        if (!adShown)
             NoAdAnimation.Play();
     }
 
@@ -145,8 +145,8 @@ public class GameController : MonoBehaviour
 
     public string GetMath()
     {
-        int a1 = Random.Range(0, OperatorChoosenLimit);
-        int a2 = Random.Range(0, OperatorChoosenLimit);
+        int a1 = Random.Range(0, OperandLimit);
+        int a2 = Random.Range(0, OperandLimit);
         int resultNumber;
         string operatorType;
 
@@ -180,15 +180,15 @@ public class GameController : MonoBehaviour
 
 
         // At most three right or three wrong statements in a row
-        int opPlus = Random.Range(0, 2);
+        int answerChooser = Random.Range(0, 2);
 
         if (_rightCount >= 3)
-            opPlus = 1;
+            answerChooser = 1;
         else 
             if (_wrongCount >= 3)
-                opPlus = 0;
+                answerChooser = 0;
 
-        if (opPlus == 0)
+        if (answerChooser == 0)
         {
             _rightCount++;
             _wrongCount = 0;
@@ -218,7 +218,7 @@ public class GameController : MonoBehaviour
     public void StartPlay(bool replay)
     {
         WrongAnswered = false;
-        OperatorChoosenLimit = 5;
+        OperandLimit = 5;
         GameManager.gameManager.PlayTime = 5.0f;
         OperationChooserLimit = 1;
         PlayerPrefs.SetInt("PlayTime", PlayerPrefs.GetInt("PlayTime") + 1);
@@ -331,36 +331,36 @@ public class GameController : MonoBehaviour
                  if (Score == 35)
             {
                 ShowLevelUpMessage();
-                OperatorChoosenLimit++;
+                OperandLimit++;
             }
             else
                   if (Score == 40)
             {
                 ShowLevelUpMessage();
-                OperatorChoosenLimit++;
+                OperandLimit++;
             }
             else
                   if (Score == 45)
             {
                 ShowLevelUpMessage();
-                OperatorChoosenLimit++;
+                OperandLimit++;
             }
             else
                   if (Score == 50)
             {
                 ShowLevelUpMessage();
-                OperatorChoosenLimit++;
+                OperandLimit++;
             }
             else
                   if (Score == 55)
             {
                 ShowLevelUpMessage();
-                OperatorChoosenLimit++;
+                OperandLimit++;
             }
             else
                   if (Score == 60)
             {
-                OperatorChoosenLimit++;
+                OperandLimit++;
                 ShowLevelUpMessage();
             }
 
