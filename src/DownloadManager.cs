@@ -45,7 +45,7 @@ public class DownloadManager : MonoBehaviour
 		www.LoadImageIntoTexture(texture);
 		www.Dispose ();
 		Rect rec = new Rect(0, 0, texture.width, texture.height);
-		Sprite AdImageSprite = Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f), 100);
+		AdImageSprite = Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f), 100);
 		AdImage.sprite = AdImageSprite;
 
 		AdImageDownloadState = true;
@@ -53,9 +53,9 @@ public class DownloadManager : MonoBehaviour
 
 	public bool IsAlreadyDownloaded()
 	{
-		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		 AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-		 AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		 AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+		 AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 		 AndroidJavaObject launchIntent = null;
  
 		try
