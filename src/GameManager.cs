@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour
         //LOADING DATA
         WWWForm data = new WWWForm();
         data.AddField("package", Application.identifier);
-        Debug.Log("Jlsdffffffffffffffffffffff:::::::::" + Application.identifier);
+        Debug.Log("Ad data for package: " + Application.identifier);
         WWW www = new WWW(URL_AD, data);
         yield return www;
         if (www.error == null)
